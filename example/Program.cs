@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static Scenes;
 
 // Plays the Intro and a short run of the Level, printing what the scripts did.
 const float frame = Engine.frameLength;
@@ -83,5 +84,3 @@ static void Show(float seconds, string step)
 }
 
 static GameManager Manager() => Find<GameManager>("GameManager");
-
-static T Find<T>(string tag) => GameObject.FindWithTag(tag).GetComponent<T>();

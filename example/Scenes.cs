@@ -56,6 +56,8 @@ public static class Scenes
         return gameObject;
     }
 
+    public static T Find<T>(string tag) => GameObject.FindWithTag(tag).GetComponent<T>();
+
     public static void Place(string tag, float x, float y) => GameObject.FindWithTag(tag).transform.position = new Vector2(x, y);
 
     // A trigger or collision message about the object with that tag, sent to the player.

@@ -1,14 +1,13 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Scenes;
 
 // A test a job in the example's scenes; one class, as the engine's state is static.
 public class JobTests
 {
     const float Frame = Engine.frameLength;
     GameManager gm;
-
-    static T Find<T>(string tag) => GameObject.FindWithTag(tag).GetComponent<T>();
 
     static Rigidbody2D Body => Find<Rigidbody2D>("Player");
 
