@@ -40,17 +40,17 @@ public class Enemy : MonoBehaviour
         // The eye-line starts offset from the pivot, so the ray is cast from the guard's eye
         // rather than its feet.
         origin = transform.position + new Vector3(offset.x,offset.y,0);
-        Color ray = Color.blue;
+        Color rayColor = Color.blue;
         if(Vector2.Distance(transform.position, GameObject.FindWithTag("Player").transform.position) <= 10f)
         {
-            ray = Color.blue;
+            rayColor = Color.blue;
         }
         else
         {
-            ray = Color.red;
+            rayColor = Color.red;
         }
 
-        Debug.DrawRay(origin, Vector2.right * lastDir * sight, ray);
+        Debug.DrawRay(origin, Vector2.right * lastDir * sight, rayColor);
         // Only the first collider in the facing direction counts, so a wall between guard and
         // player blocks sight.
         RaycastHit2D hit = Physics2D.Raycast(origin, Vector2.right * lastDir, sight);
