@@ -3,8 +3,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Scenes;
 
-// A test a job in the example's scenes; one class, as the engine's state is static.
-public class JobTests
+// A test for each mechanic in the example's scenes; one class, as the engine's state is static.
+public class GameplayTests
 {
     const float Frame = Engine.frameLength;
     GameManager gm;
